@@ -16,7 +16,7 @@ namespace ServerManagerTool.Lib.WebControl
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
-        private const string ResolverUrlFormat = "https://api.country.is/{0}?fields=city,subdivision";
+        private static string ResolverUrlFormat => Config.Default.GeoIpLookupUrlFormat;
 
         private readonly ConcurrentDictionary<string, GeoIpLookupResult> _cache =
             new ConcurrentDictionary<string, GeoIpLookupResult>(StringComparer.OrdinalIgnoreCase);

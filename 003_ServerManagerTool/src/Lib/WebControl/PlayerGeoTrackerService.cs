@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using ArkData;
 using NLog;
 using ServerManagerTool.Common.Utils;
-using ServerManagerTool.Subsystem.Discord.Common;
 
 using Logger = NLog.Logger;
 

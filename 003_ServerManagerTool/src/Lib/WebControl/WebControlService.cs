@@ -16,7 +16,6 @@ using Newtonsoft.Json.Serialization;
 using QueryMaster;
 using ServerManagerTool.Common.Enums;
 using ServerManagerTool.Common.Lib;
-using ServerManagerTool.Common.Model;
 using ServerManagerTool.Common.Utils;
 using ServerManagerTool.Enums;
 

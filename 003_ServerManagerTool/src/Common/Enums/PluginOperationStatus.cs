@@ -1,0 +1,9 @@
+namespace ServerManagerTool.Common.Enums
+{
+    internal enum PluginOperationStatus
+    {
+        Success,
+        Skipped,
+        Failed,
+    }
+}

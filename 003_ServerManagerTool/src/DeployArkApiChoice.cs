@@ -1,0 +1,9 @@
+namespace ServerManagerTool
+{
+    public enum DeployArkApiChoice
+    {
+        None,
+        CurrentServer,
+        AllServers,
+    }
+}

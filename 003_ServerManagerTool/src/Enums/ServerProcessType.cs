@@ -1,0 +1,9 @@
+namespace ServerManagerTool.Enums
+{
+    public enum ServerProcessType
+    {
+        Start,
+        Stop,
+        Update,
+    }
+}

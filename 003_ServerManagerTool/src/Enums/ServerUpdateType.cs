@@ -1,0 +1,8 @@
+namespace ServerManagerTool.Enums
+{
+    public enum ServerUpdateType
+    {
+        None,
+        Forced,
+    }
+}
