@@ -2412,7 +2412,7 @@ namespace ServerManagerTool.Lib.WebControl
             return new
             {
                 success = false,
-                unavailable = false,
+                unavailable = true,
                 message = "玩家地理追踪模块不可用，主程序已继续运行。请检查 MaxMind 依赖 DLL 或 player-geo-store.json 数据文件。",
                 details = _geoTrackerInitializationError
             };
