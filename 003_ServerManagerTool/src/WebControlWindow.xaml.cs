@@ -54,12 +54,11 @@ namespace ServerManagerTool
                 return false;
             }
 
-            settings = new WebControlSettings
-            {
-                Enabled = EnableCheckBox.IsChecked == true,
-                Port = port,
-                Password = PasswordTextBox.Password ?? string.Empty
-            };
+            // Start from the current settings so that schedules and backup settings are kept.
+            settings = WebControlService.Instance.GetSettings();
+            settings.Enabled = EnableCheckBox.IsChecked == true;
+            settings.Port = port;
+            settings.Password = PasswordTextBox.Password ?? string.Empty;
             return true;
         }
 
