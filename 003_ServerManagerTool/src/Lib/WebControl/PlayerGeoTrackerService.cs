@@ -20,7 +20,7 @@ namespace ServerManagerTool.Lib.WebControl
             @"IP for incoming account (?<playerId>[0-9a-fA-F]+) - IP (?<ip>\d{1,3}(?:\.\d{1,3}){3})",
             RegexOptions.Compiled);
         private static readonly Regex JoinedLineRegex = new(
-            @"(?<playerName>.+?) \[UniqueNetId:(?<playerId>[0-9a-fA-F]+) Platform:[^\]]+\] joined this ARK!",
+            @"(?:\d{4}\.\d{2}\.\d{2}_\d{2}\.\d{2}\.\d{2}: )?(?<playerName>[^\]]+?) \[UniqueNetId:(?<playerId>[0-9a-fA-F]+) Platform:[^\]]+\] joined this ARK!",
             RegexOptions.Compiled);
         private static readonly Regex BracketTimestampRegex = new(
             @"^\[(?<timestamp>\d{4}\.\d{2}\.\d{2}-\d{2}\.\d{2}\.\d{2}:\d{3})\]",
