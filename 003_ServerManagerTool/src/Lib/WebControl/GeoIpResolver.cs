@@ -75,7 +75,7 @@ namespace ServerManagerTool.Lib.WebControl
                     response.Country?.IsoCode ?? string.Empty);
 
                 // MaxMind 省/州，用 Names["zh-CN"] 取中文名
-                string provinceEn = response.MostSpecificSubdivision?.IsoCode ?? response.MostSpecificSubdivision?.Name ?? string.Empty;
+                string provinceEn = response.MostSpecificSubdivision?.Name ?? response.MostSpecificSubdivision?.IsoCode ?? string.Empty;
                 string provinceCn = string.Empty;
                 string cityCn = string.Empty;
 
