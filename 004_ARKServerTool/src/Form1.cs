@@ -96,7 +96,7 @@ namespace ARK_Server_Tool
                 // .NET Framework 4.5 does not enable TLS 1.2 by default. OR-ing it in keeps the
                 // protocols already enabled.
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-                wc1.DownloadFile("https://downloads.example/steamcmd.zip", "steamCMD.zip");
+                wc1.DownloadFile(Properties.Settings.Default.SteamCmdUrl, "steamCMD.zip");
                 if (File.Exists(@".\steamCMD.zip"))
                 {
                     FastZip fz = new FastZip();

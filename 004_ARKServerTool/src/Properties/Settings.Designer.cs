@@ -12,5 +12,14 @@ namespace ARK_Server_Tool.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://downloads.example/steamcmd.zip")]
+        public string SteamCmdUrl {
+            get {
+                return ((string)(this["SteamCmdUrl"]));
+            }
+        }
     }
 }
