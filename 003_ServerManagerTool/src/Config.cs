@@ -148,6 +148,28 @@ namespace ServerManagerTool
         }
 
         /// <summary>
+        /// The RCON command that makes the server save and exit.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("DoExit")]
+        public string ServerExitCommand
+        {
+            get { return (string)this[nameof(ServerExitCommand)]; }
+            set { this[nameof(ServerExitCommand)] = value; }
+        }
+
+        /// <summary>
+        /// Seconds the server has to exit after the exit command before its process is ended.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("120")]
+        public int ServerShutdown_ExitTimeout
+        {
+            get { return (int)this[nameof(ServerShutdown_ExitTimeout)]; }
+            set { this[nameof(ServerShutdown_ExitTimeout)] = value; }
+        }
+
+        /// <summary>
         /// {0} is the query port; the token must stand in the server's command line.
         /// </summary>
         [UserScopedSetting]

@@ -1101,6 +1101,7 @@ namespace ServerManagerTool.Lib.WebControl
 
             AddLog(fromQueue ? $"WEB 队列执行：{action} => {serverContext.DisplayName}" : $"WEB 操作：{action} => {serverContext.DisplayName}");
             InvalidateOnlinePlayerCache(serverContext.ProfileId);
+            if (action == WebLifecycleAction.Stop && Config.Default.ServerShutdown_EnableWorldSave) await SaveWorldBeforeStopAsync(serverContext);
 
             ServerApp app = new ServerApp(true)
             {
