@@ -3,13 +3,13 @@ namespace ServerManagerTool.Common.Enums
     public enum ServerStatus
     {
         Unknown,
-        Uninstalled,
         Stopped,
         Error,
         Idle,
-        Updating,
         Starting,
         Started,
+        Uninstalled,
+        Updating,
         Stopping,
     }
 }
