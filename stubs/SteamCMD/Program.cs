@@ -12,6 +12,9 @@ namespace SteamCMD
     /// beside it to &lt;dir&gt;/ShooterGame/Binaries/Win64/ with its run bit. Other arguments are
     /// reported, not acted on. Mono's Process.Start splits the argument line by shell rules, which
     /// drop the backslash of the tool's ..\ARK_Server, so "..ARK_Server" is read as "../ARK_Server".
+    /// An install folder that exists under another case (the tool's Save makes ark_server) is
+    /// renamed to the case given, so the tool's own case-sensitive ARK_Server paths find it under
+    /// Mono; the kernel32 stand-in matches it whatever its case.
     /// </summary>
     static class Program
     {
@@ -49,7 +52,11 @@ namespace SteamCMD
                     string arg = args[++i].Replace('\\', '/');
                     if (arg.StartsWith("..") && arg.Length > 2 && arg[2] != '/')
                         arg = "../" + arg.Substring(2);
-                    dir = Resolve(Path.GetFullPath(Path.Combine(home, arg)));
+                    dir = Path.GetFullPath(Path.Combine(home, arg)).TrimEnd('/');
+                    string found = Resolve(dir);
+                    dir = Path.Combine(Path.GetDirectoryName(found), Path.GetFileName(dir));
+                    if (found != dir && !Directory.Exists(dir))
+                        Directory.Move(found, dir);
                     Console.WriteLine("install dir: " + dir);
                 }
                 else if (args[i] == "+app_update" && i + 1 < args.Length && args[i + 1] == "376030")

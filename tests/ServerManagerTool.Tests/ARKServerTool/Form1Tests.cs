@@ -71,6 +71,8 @@ namespace ServerManagerTool.Tests.ARKServerTool
         [Fact]
         public void StartRunsTheServerWithPortAndPlayers()
         {
+            // As a Save before Install leaves it: the install folder under another case.
+            Directory.CreateDirectory("ark_server");
             Install();
             Ui(form =>
             {
