@@ -561,6 +561,7 @@ namespace ServerManagerTool
             foreach (ArkApiPluginServerItem server in Servers)
                 server.IsSelected = true;
             // The grid is redrawn so the changed checkboxes are shown.
+            ServersGrid.CommitEdit(DataGridEditingUnit.Row, true);
             ServersGrid.Items.Refresh();
         }
 
@@ -570,6 +571,7 @@ namespace ServerManagerTool
             // current checks.
             foreach (ArkApiPluginServerItem server in Servers)
                 server.IsSelected = CanChangeServerPlugins(server);
+            ServersGrid.CommitEdit(DataGridEditingUnit.Row, true);
             ServersGrid.Items.Refresh();
         }
 
@@ -577,6 +579,7 @@ namespace ServerManagerTool
         {
             foreach (ArkApiPluginServerItem server in Servers)
                 server.IsSelected = false;
+            ServersGrid.CommitEdit(DataGridEditingUnit.Row, true);
             ServersGrid.Items.Refresh();
         }
 
