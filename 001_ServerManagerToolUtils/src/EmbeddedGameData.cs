@@ -1608,7 +1608,7 @@ namespace ServerManagerTool.Utils
       ""Points"": 0,
       ""IsTekGram"": false,
       ""ClassName"": ""PrimalItemStructure_XLTrapdoor_Glass_C"",
-      ""Description"": ""S +玻璃金属天窗门"",
+      ""Description"": ""S +玻璃巨兽天窗门"",
       ""Mod"": ""S+模组""
     },
     {
@@ -2416,7 +2416,7 @@ namespace ServerManagerTool.Utils
       ""Points"": 0,
       ""IsTekGram"": false,
       ""ClassName"": ""PrimalItemStructure_DoubleDoor_GreenhouseSP_C"",
-      ""Description"": ""S +温室三角天花板"",
+      ""Description"": ""S +温室双扇门"",
       ""Mod"": ""S+模组""
     },
     {
@@ -3375,7 +3375,7 @@ namespace ServerManagerTool.Utils
       ""Level"": 1,
       ""Points"": 0,
       ""IsTekGram"": false,
-      ""ClassName"": ""APrimalItemStructure_Tree_Wedge_Full_Tek_C"",
+      ""ClassName"": ""PrimalItemStructure_Tree_Wedge_Full_Tek_C"",
       ""Description"": ""S+泰克平台楔"",
       ""Mod"": ""S+模组""
     }
