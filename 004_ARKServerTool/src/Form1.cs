@@ -88,19 +88,20 @@ namespace ARK_Server_Tool
             string path = @"SteamCMD";
             string zippath = @"steamCMD.zip";
             string extractPath = @"SteamCMD";
-            WebClient wc1 = new WebClient();
-           
-            // Downloading and extracting repeat until steamcmd.exe is present.
-            while (!File.Exists(@".\SteamCMD\steamcmd.exe"))
+            using (WebClient wc1 = new WebClient())
             {
-                // .NET Framework 4.5 does not enable TLS 1.2 by default. OR-ing it in keeps the
-                // protocols already enabled.
-                ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-                wc1.DownloadFile(Properties.Settings.Default.SteamCmdUrl, "steamCMD.zip");
-                if (File.Exists(@".\steamCMD.zip"))
+                // Downloading and extracting repeat until steamcmd.exe is present.
+                while (!File.Exists(@".\SteamCMD\steamcmd.exe"))
                 {
-                    FastZip fz = new FastZip();
-                    fz.ExtractZip(zippath, extractPath, "");
+                    // .NET Framework 4.5 does not enable TLS 1.2 by default. OR-ing it in keeps the
+                    // protocols already enabled.
+                    ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+                    wc1.DownloadFile(Properties.Settings.Default.SteamCmdUrl, "steamCMD.zip");
+                    if (File.Exists(@".\steamCMD.zip"))
+                    {
+                        FastZip fz = new FastZip();
+                        fz.ExtractZip(zippath, extractPath, "");
+                    }
                 }
             }
             

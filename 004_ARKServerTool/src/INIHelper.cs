@@ -30,9 +30,8 @@ namespace ARK_Server_Tool
             // yields def.
             StringBuilder stringBuilder = new StringBuilder(255);
             int ret = GetPrivateProfileString(section, key, def, stringBuilder, 255, this.Path);
-            // Values written as "True"/"False" miss these lowercase cases and reach
-            // Convert.ToBoolean. It ignores case but throws FormatException on anything else, such
-            // as "1".
+            // Values written as "True"/"False" miss these lowercase cases and are parsed ignoring
+            // case; a number is true unless 0, and anything else, such as an empty value, yields def.
             switch (stringBuilder.ToString())
             {
                 case "true":
@@ -48,7 +47,13 @@ namespace ARK_Server_Tool
                         break;
                     }
             }
-            return Convert.ToBoolean(stringBuilder.ToString());
+            bool value;
+            int number;
+            if (bool.TryParse(stringBuilder.ToString(), out value))
+            {
+                return value;
+            }
+            return int.TryParse(stringBuilder.ToString(), out number) ? number != 0 : Convert.ToBoolean(def);
         }
 
         public String Read(String section, String key, String def)

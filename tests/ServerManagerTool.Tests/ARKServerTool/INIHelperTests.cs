@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using ARK_Server_Tool;
 using Xunit;
@@ -35,10 +34,10 @@ namespace ServerManagerTool.Tests.ARKServerTool
         }
 
         [Fact]
-        public void OneIsNoBool()
+        public void OneIsTrue()
         {
             ini.Write("ServerSettings", "ServerPVE", "1");
-            Assert.Throws<FormatException>(() => ini.ReadBool("ServerSettings", "ServerPVE", "false"));
+            Assert.True(ini.ReadBool("ServerSettings", "ServerPVE", "false"));
         }
     }
 }
