@@ -333,9 +333,12 @@ namespace ServerManagerTool
                     return;
             }
 
-            // The copy runs on a worker thread so the window stays responsive. Results are shown
-            // and lists rebuilt after it returns on the UI thread.
+            // The copy runs on a worker thread so the window keeps painting; it stays disabled until
+            // the copy returns, so no second install or uninstall works on the same folders at once.
+            // Results are shown and lists rebuilt after it returns on the UI thread.
+            IsEnabled = false;
             List<PluginOperationResult> results = await Task.Run(() => InstallPlugins(pluginList, serverList));
+            IsEnabled = true;
             ShowResultSummary(Text("ArkApiPluginManagerWindow_InstallCompleteTitle"), results);
             // The server is looked up again by profile id so the selection survives the rebuilt
             // list.
@@ -416,7 +419,9 @@ namespace ServerManagerTool
             if (MessageBox.Show(message, Text("ArkApiPluginManagerWindow_UninstallConfirmTitle"), MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
                 return;
 
+            IsEnabled = false;
             List<PluginOperationResult> results = await Task.Run(() => UninstallPlugins(pluginList, serverList));
+            IsEnabled = true;
             ShowResultSummary(Text("ArkApiPluginManagerWindow_UninstallCompleteTitle"), results);
             RefreshServers(FindServerByProfileId(SelectedServer?.ProfileId));
             RefreshInstalledPlugins();

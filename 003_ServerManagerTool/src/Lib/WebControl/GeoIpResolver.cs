@@ -47,7 +47,10 @@ namespace ServerManagerTool.Lib.WebControl
                 // fallback: 远程 API
                 resolved = await ResolveRemoteAsync(ip);
             }
-            _cache[ip] = resolved.Clone();
+            // 远程查询失败的未知结果不缓存，下次再查
+            if (resolved.Source != "fallback") {
+                _cache[ip] = resolved.Clone();
+            }
             return resolved;
         }
 

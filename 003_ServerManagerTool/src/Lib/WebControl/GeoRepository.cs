@@ -414,9 +414,9 @@ namespace ServerManagerTool.Lib.WebControl
                     _store = Newtonsoft.Json.JsonConvert.DeserializeObject<GeoStoreDocument>(json) ?? new GeoStoreDocument();
                     NormalizeStore();
                 }
-                catch
+                // 只有内容损坏且已备份时才重置；文件被占用或备份失败则抛出，不覆盖原文件
+                catch (JsonException) when (BackupCorruptStoreFile())
                 {
-                    BackupCorruptStoreFile();
                     _store = new GeoStoreDocument();
                     TrySave();
                 }
@@ -456,13 +456,13 @@ namespace ServerManagerTool.Lib.WebControl
             _store.BannedIps = _store.BannedIps ?? new List<BannedIpRecord>();
         }
 
-        private void BackupCorruptStoreFile()
+        private bool BackupCorruptStoreFile()
         {
             try
             {
                 if (!File.Exists(_storeFilePath))
                 {
-                    return;
+                    return true;
                 }
 
                 var directory = Path.GetDirectoryName(_storeFilePath) ?? AppDomain.CurrentDomain.BaseDirectory;
@@ -470,9 +470,11 @@ namespace ServerManagerTool.Lib.WebControl
                 var extension = Path.GetExtension(_storeFilePath);
                 var backupPath = Path.Combine(directory, string.Format("{0}.corrupt-{1:yyyyMMdd-HHmmss}{2}", fileName, DateTime.UtcNow, extension));
                 File.Copy(_storeFilePath, backupPath, false);
+                return true;
             }
             catch
             {
+                return false;
             }
         }
     }

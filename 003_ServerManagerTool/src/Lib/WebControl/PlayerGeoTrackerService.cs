@@ -414,7 +414,9 @@ namespace ServerManagerTool.Lib.WebControl
                 return true;
             }
 
-            var lines = content.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            // 末尾未写完的行留到下次扫描
+            var completeLength = content.LastIndexOf('\n') + 1;
+            var lines = content.Substring(0, completeLength).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var line in lines)
             {
                 var observedLineTimeUtc = await ProcessLogLineAsync(context, line);
@@ -426,7 +428,7 @@ namespace ServerManagerTool.Lib.WebControl
 
             if (persistOffset)
             {
-                _repository.UpsertLogOffset(logFilePath, context.ProfileId, stream.Position, lastLineTimeUtc);
+                _repository.UpsertLogOffset(logFilePath, context.ProfileId, stream.Position - reader.CurrentEncoding.GetByteCount(content.Substring(completeLength)), lastLineTimeUtc);
             }
             return true;
         }

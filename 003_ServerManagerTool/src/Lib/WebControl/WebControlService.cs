@@ -134,7 +134,11 @@ namespace ServerManagerTool.Lib.WebControl
             var settings = GetSettings();
             if (settings.Enabled)
             {
-                StartAsync();
+                StartAsync().ContinueWith(task =>
+                {
+                    Logger.Error(task.Exception, "Failed to start WEB control service.");
+                    AddLog("WEB 服务启动失败：" + GetRootExceptionMessage(task.Exception));
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 
@@ -2807,7 +2811,7 @@ namespace ServerManagerTool.Lib.WebControl
         private async Task ServeStaticAsync(HttpListenerResponse response, string relativePath)
         {
             relativePath = (relativePath ?? string.Empty).Replace('/', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
-            if (relativePath.Contains(".."))
+            if (relativePath.Contains("..") || Path.IsPathRooted(relativePath))
             {
                 await WriteJsonAsync(response, new { success = false, message = "非法路径" }, 400);
                 return;

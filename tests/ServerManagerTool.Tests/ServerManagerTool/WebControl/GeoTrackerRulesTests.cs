@@ -66,6 +66,19 @@ namespace ServerManagerTool.Tests
             Assert.Empty(repository.GetCurrentRecords());
             Assert.Single(Directory.GetFiles(_folder, "geo.corrupt-*.json"));
         }
+
+        [Fact]
+        public void ALockedStoreIsNeitherResetNorOverwritten()
+        {
+            new GeoRepository(StoreFile).UpsertBannedIp(new BannedIpRecord { Ip = "9.9.9.9" });
+
+            using (File.Open(StoreFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.ThrowsAny<IOException>(() => new GeoRepository(StoreFile));
+            }
+
+            Assert.True(new GeoRepository(StoreFile).IsIpBanned("9.9.9.9"));
+        }
     }
 
     [Collection("Config")]
@@ -112,6 +125,8 @@ namespace ServerManagerTool.Tests
 
                 var failed = await resolver.ResolveAsync("4.4.4.4");
                 Assert.Equal(("未知", "未知", "fallback"), (failed.Country, failed.Province, failed.Source));
+                answers["/4.4.4.4"] = "{\"country\":\"US\"}";
+                Assert.Equal("海外", (await resolver.ResolveAsync("4.4.4.4")).Province);
             } finally {
                 Config.Default.GeoIpLookupUrlFormat = oldFormat;
                 listener.Stop();

@@ -181,6 +181,30 @@ namespace ServerManagerTool.Tests
             Assert.False((bool)JObject.Parse(unknown.Body)["success"]);
         }
 
+        [Fact]
+        public async Task AStartAtLaunchThatCannotBindItsPortIsLogged()
+        {
+            int port = FreePort();
+            var taken = new TcpListener(IPAddress.Any, port);
+            taken.Start();
+            try
+            {
+                await Assert.ThrowsAnyAsync<Exception>(() => WebControlService.Instance.ApplySettingsAsync(new WebControlSettings { Enabled = true, Port = port, Password = "secret" }));
+                WebControlService.Instance.Initialize();
+                for (int wait = 0; wait < 50 && !WebControlService.Instance.GetRecentLogs().Any(line => line.Contains("WEB 服务启动失败")); wait++)
+                {
+                    await Task.Delay(100);
+                }
+                Assert.Contains(WebControlService.Instance.GetRecentLogs(), line => line.Contains("WEB 服务启动失败"));
+            }
+            finally
+            {
+                taken.Stop();
+                await WebControlService.Instance.ShutdownAsync();
+                await WebControlService.Instance.ApplySettingsAsync(new WebControlSettings { Enabled = true, Port = _panel.Port, Password = "secret" });
+            }
+        }
+
         /// <summary>
         /// Sends the path as written (HTTP clients fold ".." away) and returns the status line.
         /// </summary>
