@@ -46,7 +46,7 @@ namespace ARK_Server_Tool
             NearVoice.Checked = CONFIG_File.ReadBool("ServerSettings", "ProximityChat", "false");
             Download.Checked = CONFIG_File.ReadBool("ServerSettings", "NoTributeDownloads", "false");
             PlayerLeft.Checked = CONFIG_File.ReadBool("ServerSettings", "AlwaysNotifyPlayerLeft", "false");
-            PlayerJoin.Checked = CONFIG_File.ReadBool("ServerSettings", "DontAlwaysNotifyPlayerJoined", "false");
+            PlayerJoin.Checked = !CONFIG_File.ReadBool("ServerSettings", "DontAlwaysNotifyPlayerJoined", "false");
             PVE.Checked = CONFIG_File.ReadBool("ServerSettings", "ServerPVE", "false");
             crosshair.Checked = CONFIG_File.ReadBool("ServerSettings", "ServerCrosshair", "false");
             NoHUD.Checked = CONFIG_File.ReadBool("ServerSettings", "ServerForceNoHUD", "false");
@@ -161,7 +161,7 @@ namespace ARK_Server_Tool
             CONFIG_File.Write("ServerSettings", "NoTributeDownloads", Download.Checked.ToString());
             CONFIG_File.Write("ServerSettings", "AllowThirdPersonPlayer", ThirdPerson.Checked.ToString());
             CONFIG_File.Write("ServerSettings", "AlwaysNotifyPlayerLeft", PlayerLeft.Checked.ToString());
-            CONFIG_File.Write("ServerSettings", "DontAlwaysNotifyPlayerJoined", PlayerJoin.Checked.ToString());
+            CONFIG_File.Write("ServerSettings", "DontAlwaysNotifyPlayerJoined", (!PlayerJoin.Checked).ToString());
             CONFIG_File.Write("ServerSettings", "ServerPVE", PVE.Checked.ToString());
             CONFIG_File.Write("ServerSettings", "ServerCrosshair", crosshair.Checked.ToString());
             CONFIG_File.Write("ServerSettings", "ServerForceNoHUD", NoHUD.Checked.ToString());

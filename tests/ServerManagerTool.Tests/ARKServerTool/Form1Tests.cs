@@ -47,12 +47,14 @@ namespace ServerManagerTool.Tests.ARKServerTool
             {
                 Find<TextBox>(form, "ServerName").Text = "My Island";
                 Find<CheckBox>(form, "PVE").Checked = true;
+                Find<CheckBox>(form, "PlayerJoin").Checked = true;
                 Find<TextBox>(form, "PlayerNumber").Text = "20";
             }, "SaveConfig");
             Assert.Equal(new[] { "设置" }, boxes);
             string saved = File.ReadAllText("ark_server/ShooterGame/Saved/Config/WindowsServer/GameUserSettings.ini");
             Assert.Contains("[SessionSettings]\r\nSessionName=My Island\r\n", saved);
             Assert.Contains("ServerPVE=True\r\n", saved);
+            Assert.Contains("DontAlwaysNotifyPlayerJoined=False\r\n", saved);
             Assert.Contains("[/Script/Engine.GameSession]\r\nMaxPlayers=20\r\n", saved);
         }
 
