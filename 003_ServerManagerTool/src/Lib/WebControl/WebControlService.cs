@@ -2501,7 +2501,7 @@ namespace ServerManagerTool.Lib.WebControl
 
         private async Task<T> ReadJsonAsync<T>(HttpListenerRequest request) where T : class
         {
-            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
             {
                 string body = await reader.ReadToEndAsync();
                 if (string.IsNullOrWhiteSpace(body))
