@@ -74,7 +74,7 @@ namespace ARK_Server_Tool
 
                 }
                 // Try to create the directory.
-                DirectoryInfo di = Directory.CreateDirectory(path);
+                Directory.CreateDirectory(path);
                 Console.WriteLine("The directory was created successfully at {0}.", Directory.GetCreationTime(path));
             }
             catch (Exception e)
@@ -85,7 +85,6 @@ namespace ARK_Server_Tool
 
         private void Install_Click(object sender, EventArgs e)
         {
-            string path = @"SteamCMD";
             string zippath = @"steamCMD.zip";
             string extractPath = @"SteamCMD";
             using (WebClient wc1 = new WebClient())

@@ -29,7 +29,7 @@ namespace ARK_Server_Tool
             // Values longer than 254 characters are cut to fit the buffer, and a missing key
             // yields def.
             StringBuilder stringBuilder = new StringBuilder(255);
-            int ret = GetPrivateProfileString(section, key, def, stringBuilder, 255, this.Path);
+            GetPrivateProfileString(section, key, def, stringBuilder, 255, this.Path);
             // Values written as "True"/"False" miss these lowercase cases and are parsed ignoring
             // case; a number is true unless 0, and anything else, such as an empty value, yields def.
             switch (stringBuilder.ToString())
@@ -59,7 +59,7 @@ namespace ARK_Server_Tool
         public String Read(String section, String key, String def)
         {
             StringBuilder stringBuilder = new StringBuilder(255);
-            int ret = GetPrivateProfileString(section, key, def, stringBuilder, 255, this.Path);
+            GetPrivateProfileString(section, key, def, stringBuilder, 255, this.Path);
             return stringBuilder.ToString();
         }
     }
