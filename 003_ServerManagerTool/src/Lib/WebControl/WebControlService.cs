@@ -808,7 +808,6 @@ namespace ServerManagerTool.Lib.WebControl
         {
             bool runningItems = false;
             bool changed = false;
-            object responseMessage;
             lock (_sync)
             {
                 runningItems = _lifecycleJobs.Any(job => job.Items.Any(item => item.Status == LifecycleJobItemStatus.Running));
@@ -824,8 +823,7 @@ namespace ServerManagerTool.Lib.WebControl
                 AddLog(runningItems ? "WEB 顺序队列已暂停，当前执行项完成后将停止继续执行。" : "WEB 顺序队列已暂停。");
             }
 
-            responseMessage = new { success = true, paused = true, message = changed ? (runningItems ? "顺序队列已暂停，当前执行项完成后会停住。" : "顺序队列已暂停。") : "顺序队列已经处于暂停状态。" };
-            return responseMessage;
+            return new { success = true, paused = true, message = changed ? (runningItems ? "顺序队列已暂停，当前执行项完成后会停住。" : "顺序队列已暂停。") : "顺序队列已经处于暂停状态。" };
         }
 
         private object ResumeLifecycleQueue()
