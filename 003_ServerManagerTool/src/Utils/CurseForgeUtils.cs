@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using NLog;
@@ -12,15 +13,15 @@ namespace ServerManagerTool.Utils
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
-        public static PublishedFileDetailsResponse GetCurseForgeModDetails(System.Collections.Generic.List<string> modIdList, string installDirectory)
+        public static PublishedFileDetailsResponse GetCurseForgeModDetails(List<string> modIdList, string installDirectory)
         {
-            return GetCurseForgeModDetails(new System.Collections.Generic.List<(string serverId, System.Collections.Generic.List<string> modIdList, string installDirectory)>
+            return GetCurseForgeModDetails(new List<(string serverId, List<string> modIdList, string installDirectory)>
             {
                 (string.Empty, modIdList, installDirectory)
             });
         }
 
-        public static PublishedFileDetailsResponse GetCurseForgeModDetails(System.Collections.Generic.List<(string serverId, System.Collections.Generic.List<string> modIdList, string installDirectory)> appMods)
+        public static PublishedFileDetailsResponse GetCurseForgeModDetails(List<(string serverId, List<string> modIdList, string installDirectory)> appMods)
         {
             PublishedFileDetailsResponse details = null;
             try {
@@ -28,7 +29,7 @@ namespace ServerManagerTool.Utils
                 details = new PublishedFileDetailsResponse();
                 details.result = 1;
                 details.resultcount = 0;
-                details.publishedfiledetails = new System.Collections.Generic.List<PublishedFileDetail>();
+                details.publishedfiledetails = new List<PublishedFileDetail>();
                 foreach (var appMod in appMods) {
                     if (appMod.modIdList.Count == 0) continue;
                     var modList = ModUtils.GetCurseForgeModList(appMod.installDirectory);
@@ -54,7 +55,7 @@ namespace ServerManagerTool.Utils
                             lifetime_subscriptions = mod.details?.downloadCount ?? 0,
                             lifetime_favorited = 0,
                             views = 0,
-                            tags = new System.Collections.Generic.List<object>()
+                            tags = new List<object>()
                         };
                         details.publishedfiledetails.Add(detail);
                         details.resultcount++;
